@@ -54,15 +54,17 @@ namespace DataManager
         }
 
         /// <summary>
-        /// Each null argument turns its filter off. The question filter reads a QuestionCode column
-        /// on the Answer table.
+        /// Each null argument turns its filter off. The question filter keeps the answers under the
+        /// question's options.
         /// </summary>
         public List<Answer> FindAnswers( DataSet dataset, string questionCode, string answerOptionCode )
         {
             IEnumerable<DataRow> collection = dataset.Tables["Answer"].Select();
             if ( questionCode != null )
             {
-                collection = collection.Where( r => r[ "QuestionCode" ].ToString() == questionCode );
+                collection = from o in dataset.Tables["AnswerOption"].AsEnumerable().Where( o => o["QuestionCode"].ToString() == questionCode )
+                             join l in collection on o["Code"].ToString() equals l["AnswerOptionCode"].ToString()
+                             select l;
             }
             if ( answerOptionCode != null )
             {

@@ -10,13 +10,17 @@ namespace DataManager
     public interface IDataAccess
     {
         /// <summary>
-        /// Stays null until OpenConnection runs. The repositories check for null to decide whether
-        /// to write.
+        /// The adapters keyed by table name, which the load and update methods below use. Stays
+        /// null until OpenConnection runs. The repositories check for null to decide whether to
+        /// write.
         /// </summary>
         Dictionary<string, OleDbDataAdapter> Adapters { get; set; }
 
         void OpenConnection();
         DataSet FillDataSet( DataSet dataset, string tablename );
+        /// <summary>
+        /// This updates only the rows where keyname equals keyvalue in the named table.
+        /// </summary>
         void UpdateByKey( DataSet dataset, string tablename, string keyname, string keyvalue );
         void CloseConnection();
         void UpdateDataSet( DataSet dataset );

@@ -50,6 +50,10 @@ namespace DataManager
 
         public virtual void UpdateByKey( DataSet dataset, string tablename, string keyname, string keyvalue )
         {
+            DataRow[] rows = dataset.Tables[ tablename ].Rows.Cast<DataRow>()
+                .Where( r => r[ keyname, r.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current ].ToString() == keyvalue )
+                .ToArray();
+            Adapters[ tablename ].Update( rows );
         }
 
         public virtual void CloseConnection()
@@ -62,7 +66,15 @@ namespace DataManager
             DataSet changes = dataset.GetChanges();
             if ( changes != null )
             {
-                changes.AcceptChanges();
+                // Each changed table is written through its own adapter.
+                foreach ( DataTable table in changes.Tables )
+                {
+                    if ( table.Rows.Count > 0 )
+                    {
+                        Adapters[ table.TableName ].Update( dataset.Tables[ table.TableName ] );
+                    }
+                }
+                dataset.AcceptChanges();
             }
         }
 

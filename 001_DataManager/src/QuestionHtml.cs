@@ -93,16 +93,16 @@ namespace DataManager {
         /// </returns>
         private static string createOptionInputByTypeAndText(QuestionType type, string text, string groupName) {
             switch(type) {
-                case QuestionType.MULTIPLE_CHOICE:
+                case QuestionType.Checkbox:
                     // Each option gets a fresh Guid id, so its Code differs every time the block
                     // is built. The text sits between the open and close input tags, which is
                     // where ParseAnswer later reads it back from.
                     return "<input qoa='QOA_AnswerOption' type='checkbox' title='Option Checkbox' id='" + Guid.NewGuid().ToString()  + "'>" + text + "<br /></input>"; 
-                case QuestionType.SINGLE_CHOICE:
+                case QuestionType.Radiobox:
                     // Every radio in the block shares the same groupName. This keeps them in one
                     // group, so the browser allows only a single checked option per question.
                     return "<input qoa='QOA_AnswerOption' type='radio' title='Option Radiobox' name='" + groupName + "'  id='" + Guid.NewGuid().ToString() + "'>" + text + "<br /></input>"; 
-                case QuestionType.TEXT:
+                case QuestionType.Textbox:
                     // Here the text is the initial content of the textarea. ParseQuestion later
                     // reads that content back as the answer, not just as the option label.
                     return "<textarea qoa='QOA_AnswerOption' type='text' title='Option text' id='" + Guid.NewGuid().ToString() + "'>" + text + "</textarea><br />"; 
@@ -277,13 +277,13 @@ namespace DataManager {
                 // options the type stays at the default value of QuestionType.
                 switch (findTagInHTML(inputs[0].ToString(), "type").Trim().ToLower()) { 
                     case "radio":
-                        question.Question.QuestionType = QuestionType.SINGLE_CHOICE;
+                        question.Question.QuestionType = QuestionType.Radiobox;
                         break;
                     case "checkbox":
-                        question.Question.QuestionType = QuestionType.MULTIPLE_CHOICE;
+                        question.Question.QuestionType = QuestionType.Checkbox;
                         break;
                     default:
-                        question.Question.QuestionType = QuestionType.TEXT;
+                        question.Question.QuestionType = QuestionType.Textbox;
                         break;
                 }
             }
@@ -301,8 +301,8 @@ namespace DataManager {
                 o1.QuestionCode = question.Question.Code;
 
                 switch (question.Question.QuestionType) {
-                    case QuestionType.MULTIPLE_CHOICE:
-                    case QuestionType.SINGLE_CHOICE:
+                    case QuestionType.Checkbox:
+                    case QuestionType.Radiobox:
                         // IF INPUT TYPE = RADIO or CHECKBOX SCAN FOR "CHECKED" ATTRIBUTE
                         Match m = Regex.Match(subString, "CHECKED", RegexOptions.IgnoreCase);
                         if (m.Success) {

@@ -33,7 +33,7 @@ namespace DataManager
 
         /// <summary>
         /// QuestionType is parsed by enum name. A stored value that is not a QuestionType name
-        /// throws. RequestCode is not copied into the model.
+        /// throws.
         /// </summary>
         private Question GetModelFromDataRow( DataRow row )
         {
@@ -41,6 +41,7 @@ namespace DataManager
             return new Question()
             {
                 Id = (int) row["Id"],
+                RequestCode = row["RequestCode"].ToString(),
                 Code = row["Code"].ToString(),
                 QuestionType = (QuestionType) Enum.Parse( typeof ( QuestionType ), row["QuestionType"].ToString() ),
                 Content = row["Content"].ToString(),
@@ -79,7 +80,7 @@ namespace DataManager
 
         /// <summary>
         /// Upserts keyed on Code. isUpdateRequest starts true for a new row. For an existing row
-        /// the UpdateColumn helpers set it when a value differs, so the database write is skipped
+        /// the ChangeDetector helpers set it when a value differs, so the database write is skipped
         /// when nothing changed.
         /// </summary>
         public void SaveQuestion( DataSet dataset, Question model )
@@ -99,14 +100,14 @@ namespace DataManager
             }
             // RequestCode is always overwritten and does not take part in the change check.
             row["RequestCode"] = model.RequestCode;
-            row["Code"] = UpdateColumn.String( row["Code"].ToString(), model.Code, ref isUpdateRequest );
-            row["QuestionType"] = UpdateColumn.Enum( row["QuestionType"], model.QuestionType, ref isUpdateRequest );
-            row["Content"] = UpdateColumn.String( row["Content"].ToString(), model.Content, ref isUpdateRequest );
-            row["CreatedBy"] = UpdateColumn.String( row["CreatedBy"].ToString(), model.CreatedBy, ref isUpdateRequest );
+            row["Code"] = ChangeDetector.SetStringIfChanged( row["Code"].ToString(), model.Code, ref isUpdateRequest );
+            row["QuestionType"] = ChangeDetector.SetQuestionTypeIfChanged( row["QuestionType"], model.QuestionType, ref isUpdateRequest );
+            row["Content"] = ChangeDetector.SetStringIfChanged( row["Content"].ToString(), model.Content, ref isUpdateRequest );
+            row["CreatedBy"] = ChangeDetector.SetStringIfChanged( row["CreatedBy"].ToString(), model.CreatedBy, ref isUpdateRequest );
             // The cell is cast with "as DateTime?", so a DBNull cell in a new row gives null
             // rather than throwing.
-            row["CreatedDateTime"] = UpdateColumn.DateTime( row["CreatedDateTime"] as DateTime?, model.CreatedDateTime, ref isUpdateRequest );
-            row["Comment"] = UpdateColumn.String( row["Comment"].ToString(), model.Comment, ref isUpdateRequest );
+            row["CreatedDateTime"] = ChangeDetector.SetDateTimeIfChanged( row["CreatedDateTime"] as DateTime?, model.CreatedDateTime, ref isUpdateRequest );
+            row["Comment"] = ChangeDetector.SetStringIfChanged( row["Comment"].ToString(), model.Comment, ref isUpdateRequest );
             if ( isNewRow )
             {
                 dataset.Tables["Question"].Rows.Add( row );

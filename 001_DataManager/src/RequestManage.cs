@@ -34,8 +34,7 @@ namespace DataManager
         }
 
         /// <summary>
-        /// Maps a Request row to a model and returns null for a null row. RequestType is always
-        /// returned empty, whatever the row holds.
+        /// Maps a Request row to a model and returns null for a null row.
         /// </summary>
         private Request GetModelFromDataRow( DataRow row )
         {
@@ -43,7 +42,7 @@ namespace DataManager
             return new Request()
             {
                 Id = (int) row["Id"],
-                RequestType = "",
+                RequestType = row["RequestType"].ToString(),
                 Code = row["Code"].ToString(),
                 SendTo = row["SendTo"].ToString(),
                 CC = row["CC"].ToString(),
