@@ -60,10 +60,10 @@ namespace TorroTix
         public void LoadRequests(DateTime startDate, DateTime stopDate)
         {
             DataRow[] rows = this.dataAudit.Tables["Request"].Select("CreatedDateTime>=#" + startDate.Date + "# And CreatedDateTime<#" + stopDate.AddDays(1).Date + "#");
-            List<RequestItem> listAntiSpam = new List<RequestItem>();
+            List<Request> listAntiSpam = new List<Request>();
             foreach (DataRow row in rows)
             {
-                RequestItem item = new RequestItem()
+                Request item = new Request()
                 {
                     Id = (int)row["Id"],
                     Code = row["Code"].ToString(),
@@ -86,7 +86,7 @@ namespace TorroTix
         /// </summary>
         public void ShowSelectedRequest()
         {
-            RequestItem client = this.comboBoxRequest.SelectedItem as RequestItem;
+            Request client = this.comboBoxRequest.SelectedItem as Request;
             if (client == null)
             {
                 return;
@@ -114,7 +114,7 @@ namespace TorroTix
 
         private void buttonReport_Click(object sender, EventArgs e)
         {
-            RequestItem mailClient = this.comboBoxRequest.SelectedItem as RequestItem;
+            Request mailClient = this.comboBoxRequest.SelectedItem as Request;
             if (mailClient == null)
             {
                 return;

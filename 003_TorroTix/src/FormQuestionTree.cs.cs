@@ -143,14 +143,14 @@ namespace TorroTix
         private void LoadQuestion(string content)
         {
             //1. Load question.
-            List<QuestionItem> list = AuditHtmlHelper.GetAllQuestionParams(SourceDocument.Body.InnerHtml);
+            List<QuestionBundle> list = QuestionHtml.ParseQuestions(SourceDocument.Body.InnerHtml);
             //2. Add to question tree.
             TreeNode nodeCurrent = null;
             string strName = null;
             int imageIndex = 0;
-            foreach (QuestionItem q in list)
+            foreach (QuestionBundle q in list)
             {
-                QuestionType qt = q.Question.Type;
+                QuestionType qt = q.Question.QuestionType;
                 switch (qt)
                 {
                     case QuestionType.Radiobox:
@@ -166,10 +166,10 @@ namespace TorroTix
                         imageIndex = 5;
                         break;
                 }
-                nodeCurrent = AddNode(null, strName, AuditHtmlHelper.GetHtml(q.Question.Content), imageIndex);
-                foreach (OptionItem s in q.Options)
+                nodeCurrent = AddNode(null, strName, QuestionHtml.UnescapeHtml(q.Question.Content), imageIndex);
+                foreach (AnswerOption s in q.AnswerOptions)
                 {
-                    this.AddNode(nodeCurrent, AuditHtmlHelper.GetHtml(s.Content));
+                    this.AddNode(nodeCurrent, QuestionHtml.UnescapeHtml(s.Content));
                 }
             }
         }
@@ -276,20 +276,20 @@ namespace TorroTix
             HtmlElement element;
             foreach (TreeNode node in this.treeViewQuestion.Nodes)
             {
-                element = AuditHtmlHelper.GetExtendsHtmlElement(SourceDocument, node);
+                element = QuestionHtml.CreateQuestionPairFromNode(SourceDocument, node);
                 strReplaceQuestion += element.OuterHtml;
                 strReplaceQuestion += "<br/>";
             }
             //Judge whether the HTML contains the insert form mark in the form.
-            if (AuditHtmlHelper.IsFormDesignerContent(strContent))
+            if (QuestionHtml.ContainsQuestionPair(strContent))
             {
                 //The replaced question.
-                strContent = AuditHtmlHelper.ReplaceQuestion(strContent, strReplaceQuestion);
+                strContent = QuestionHtml.ReplaceQuestionPair(strContent, strReplaceQuestion);
                 SourceDocument.Body.InnerHtml = strContent;
             }
             else
             {
-                AuditHtmlHelper.InsertDesignForm(SourceDocument, strReplaceQuestion);
+                QuestionHtml.PasteHtml(SourceDocument, strReplaceQuestion);
             }
         }
     }

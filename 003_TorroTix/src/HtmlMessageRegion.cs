@@ -427,15 +427,15 @@ namespace TorroTix
             }
             var currentUsername = Globals.ThisAddIn.Application.Session.CurrentUser.Name;
             var currentTime = DateTime.Now;
-            AuditRecordManager word = new AuditRecordManager(Globals.ThisAddIn.sql_account);
+            MailImporter word = new MailImporter(Globals.ThisAddIn.sql_account);
             switch (Globals.ThisAddIn.auditType)
             {
                 case AuditType.RequestAudit:
-                    word.UploadDocument(Globals.ThisAddIn.responseList, currentMail, editorHtmlMessage.myBodyString, currentUsername,
+                    word.ImportMail(Globals.ThisAddIn.responseList, currentMail, editorHtmlMessage.myBodyString, currentUsername,
                         currentTime);
                     break;
                 case AuditType.AnalyzeAudit:
-                    word.UploadReplyDocument(Globals.ThisAddIn.sql_account, Globals.ThisAddIn.responseList,
+                    word.ImportFromMailItem(Globals.ThisAddIn.sql_account, Globals.ThisAddIn.responseList,
                                             (MailItem)Globals.ThisAddIn.myCurrentItem);
                     break;
                 // A reply audit forwards the mail but uploads no record.
@@ -463,22 +463,22 @@ namespace TorroTix
             {
                 case "单选":
                 case "RadioBox":
-                    insertQuestion = AuditHtmlHelper.get_questionHtmlelement(myQuestion, QuestionType.Radiobox,
+                    insertQuestion = QuestionHtml.CreateQuestionPair(myQuestion, QuestionType.Radiobox,
                                                                           AnswerOptionCount, editorHtmlMessage.myHtmlDocument);
                     break;
                 case "多选":
                 case "CheckBox":
-                    insertQuestion = AuditHtmlHelper.get_questionHtmlelement(myQuestion, QuestionType.Checkbox,
+                    insertQuestion = QuestionHtml.CreateQuestionPair(myQuestion, QuestionType.Checkbox,
                                                                           AnswerOptionCount, editorHtmlMessage.myHtmlDocument);
                     break;
                 case "文本框":
                 case "TextBox":
-                    insertQuestion = AuditHtmlHelper.get_questionHtmlelement(myQuestion, QuestionType.Textbox,
+                    insertQuestion = QuestionHtml.CreateQuestionPair(myQuestion, QuestionType.Textbox,
                                                                           AnswerOptionCount, editorHtmlMessage.myHtmlDocument);
                     break;
             }
             // The trailing break makes the next inserted question start on its own line.
-            AuditHtmlHelper.insert_html_element(editorHtmlMessage.myHtmlDocument, insertQuestion.OuterHtml + "<br />");
+            QuestionHtml.PasteHtml(editorHtmlMessage.myHtmlDocument, insertQuestion.OuterHtml + "<br />");
         }
 
         private void checkboxDesignMode_CheckedChanged(object sender, EventArgs e)

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using Microsoft.Office.Interop.Outlook;
+using Microsoft.Win32;
+using TorroTix;
+using Xunit;
+
+// The add-in is one per process (Globals.ThisAddIn) and its settings live in the registry.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts the add-in as the host does, on a new database file named in its registry setting.
+    /// </summary>
+    public class AddInFixture : IDisposable
+    {
+        public string FileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".accdb");
+        public Application Outlook = new Application();
+        public ThisAddIn AddIn;
+
+        public AddInFixture()
+        {
+            Registry.CurrentUser.CreateSubKey("TorroTix").SetValue("DataBaseFileName", FileName);
+            AddIn = new ThisAddIn(Outlook);
+            AddIn.ThisAddIn_Startup(AddIn, EventArgs.Empty);
+        }
+
+        public void Dispose()
+        {
+            Registry.CurrentUser.CreateSubKey("TorroTix").DeleteValue("DataBaseFileName", false);
+            AddIn.sql_account.CloseConnection();
+            File.Delete(FileName);
+        }
+    }
+}
