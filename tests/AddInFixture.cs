@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Win32;
 using TorroTix;
@@ -19,8 +20,10 @@ namespace Tests
         public Application Outlook = new Application();
         public ThisAddIn AddIn;
 
-        public AddInFixture()
+        public AddInFixture(params Func<Application, MailItem>[] inbox)
         {
+            Outlook.AddIns.Add(typeof(ThisAddIn).Assembly);
+            Outlook.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox).Items.AddRange(inbox.Select(mail => mail(Outlook)));
             Registry.CurrentUser.CreateSubKey("TorroTix").SetValue("DataBaseFileName", FileName);
             AddIn = new ThisAddIn(Outlook);
             AddIn.ThisAddIn_Startup(AddIn, EventArgs.Empty);
@@ -28,6 +31,10 @@ namespace Tests
 
         public void Dispose()
         {
+            foreach (var window in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+            {
+                window.Close();
+            }
             Registry.CurrentUser.CreateSubKey("TorroTix").DeleteValue("DataBaseFileName", false);
             AddIn.sql_account.CloseConnection();
             File.Delete(FileName);
