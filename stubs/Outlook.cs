@@ -20,16 +20,16 @@ namespace Microsoft.Office.Interop.Outlook
 
     public partial class _Application
     {
-        internal NameSpace Session_ = new NameSpace();
+        private NameSpace session = new NameSpace();
 
         public NameSpace Session
         {
-            get { return Session_; }
+            get { return session; }
         }
 
         public NameSpace GetNamespace(string type)
         {
-            return Session_;
+            return session;
         }
 
         public object CreateItem(OlItemType itemType)
@@ -137,12 +137,12 @@ namespace Microsoft.Office.Interop.Outlook
         /// </summary>
         public MailItem ReplyAll()
         {
-            string others = string.Join(";", new[] { To, CC }.Where(r => !string.IsNullOrEmpty(r)));
             return new MailItem
             {
                 Application = Application,
                 MessageClass = MessageClass,
-                To = string.Join(";", new[] { SenderName, others }.Where(r => !string.IsNullOrEmpty(r))),
+                To = string.Join(";", new[] { SenderName, To }.Where(r => !string.IsNullOrEmpty(r))),
+                CC = CC,
                 Subject = "RE: " + Subject,
             };
         }

@@ -56,7 +56,8 @@ namespace Tests
                 Click(explorer, "Reply");
                 Inspector reply = outlook.Outlook.Inspectors.Single();
                 Assert.Equal("RE: Lunch", reply.CurrentItem.Subject);
-                Assert.Equal("Ann;me@x;eve@x", reply.CurrentItem.To);
+                Assert.Equal("Ann;me@x", reply.CurrentItem.To);
+                Assert.Equal("eve@x", reply.CurrentItem.CC);
                 Assert.Equal(html, Field<string>(reply.FormRegions.Single(), "firstHtmlBody"));
                 Assert.Equal(AuditType.ReplyAudit, outlook.AddIn.auditType);
                 reply.Close();

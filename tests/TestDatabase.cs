@@ -23,6 +23,7 @@ namespace Tests
 
         public void Reload()
         {
+            Access?.CloseConnection();
             Access = new OleDbDataAccess { ConnectionString = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + FileName + ";Persist Security Info=False;" };
             Access.OpenConnection();
             DataSet = new DataSet();
