@@ -116,14 +116,12 @@ namespace Microsoft.Office.Interop.Outlook
         public DateTime ReceivedTime { get; set; }
         public bool ReadReceiptRequested { get; set; }
         public bool Saved { get; private set; }
-        public bool Sent { get; private set; }
 
         /// <summary>
         /// Sending puts the mail in the sender's Sent Items.
         /// </summary>
         public void Send()
         {
-            Sent = true;
             Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderSentMail).Items.Add(this);
         }
 

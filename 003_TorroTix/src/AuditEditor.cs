@@ -31,6 +31,14 @@ namespace TorroTix
             get { return this.webBrowser.Document; }
         }
 
+        /// <summary>
+        /// The document's body, or null while the browser has no document.
+        /// </summary>
+        private HtmlElement Body
+        {
+            get { return this.myHtmlDocument != null ? this.myHtmlDocument.Body : null; }
+        }
+
         public string DocumentContent
         {
             get { return this.webBrowser.DocumentText; }
@@ -49,7 +57,7 @@ namespace TorroTix
         /// </summary>
         public string myBodyString
         {
-            get { return this.myHtmlDocument != null && this.myHtmlDocument.Body != null ? this.myHtmlDocument.Body.OuterHtml : this.bodyString; }
+            get { return this.Body != null ? this.Body.OuterHtml : this.bodyString; }
             set
             {
                 this.bodyString = value;
@@ -59,19 +67,19 @@ namespace TorroTix
 
         public string InnerText
         {
-            get { return this.myHtmlDocument != null && this.myHtmlDocument.Body != null ? this.myHtmlDocument.Body.InnerText : null; }
+            get { return this.Body != null ? this.Body.InnerText : null; }
             set
             {
-                if (this.myHtmlDocument != null && this.myHtmlDocument.Body != null) this.myHtmlDocument.Body.InnerText = value;
+                if (this.Body != null) this.Body.InnerText = value;
             }
         }
 
         public string InnerHtml
         {
-            get { return this.myHtmlDocument != null && this.myHtmlDocument.Body != null ? this.myHtmlDocument.Body.InnerHtml : null; }
+            get { return this.Body != null ? this.Body.InnerHtml : null; }
             set
             {
-                if (this.myHtmlDocument != null && this.myHtmlDocument.Body != null) this.myHtmlDocument.Body.InnerHtml = value;
+                if (this.Body != null) this.Body.InnerHtml = value;
             }
         }
 
