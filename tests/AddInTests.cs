@@ -53,6 +53,19 @@ namespace Tests
                     Assert.Equal(new[] { "Last month", "Today" }, combo.Items.Cast<Request>().Select(r => r.Subject).OrderBy(s => s));
                     form.LoadRequests(DateTime.Now.AddYears(-1).AddDays(-1), DateTime.Now.AddYears(-1));
                     Assert.Equal(new[] { "Last year" }, combo.Items.Cast<Request>().Select(r => r.Subject));
+
+                    // The range holds under a culture that writes the day before the month.
+                    var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                    try
+                    {
+                        form.LoadRequests(DateTime.Now.AddMonths(-1).AddDays(-1), DateTime.Now);
+                        Assert.Equal(new[] { "Last month", "Today" }, combo.Items.Cast<Request>().Select(r => r.Subject).OrderBy(s => s));
+                    }
+                    finally
+                    {
+                        System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                    }
                 }
             }
         }

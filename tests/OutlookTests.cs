@@ -107,7 +107,11 @@ namespace Tests
                 var source = new MailItem { To = "O'Brien;carol@x", CC = "Dan", Subject = "Lunch", ReadReceiptRequested = true };
                 string windowsPath = image.Replace('/', '\\');
 
-                MailHelper.ForwardMail(source, "<p>Hi</p><img src='" + windowsPath + "'>");
+                // The image is open in another program, which lets others read it.
+                using (new FileStream(image, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    MailHelper.ForwardMail(source, "<p>Hi</p><img src='" + windowsPath + "'>");
+                }
 
                 MailItem sent = (MailItem)outlook.Outlook.Session.GetDefaultFolder(OlDefaultFolders.olFolderSentMail).Items.Single();
                 Assert.Equal("O'Brien<ob@x>;carol@x;", sent.To);

@@ -22,6 +22,8 @@ namespace Tests
             Assert.Equal("red", bundles[0].Answers.Single().AnswerOptionCode);
             Assert.Equal("pear", bundles[1].Answers.Single().AnswerOptionCode);
             Assert.Equal("a <b>", bundles[2].Answers.Single().Content);
+            // The option's own tag tells whether it is checked, not the words of its label.
+            Assert.Empty(QuestionHtml.ParseQuestion(Forms.Pair("p", "P?", Forms.Option("checkbox", "u", "unchecked", false))).Answers);
         }
 
         [Fact]

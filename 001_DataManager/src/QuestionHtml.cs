@@ -44,7 +44,6 @@ namespace DataManager {
         public static string UnescapeHtml(string decodeString) {
             if (String.IsNullOrEmpty(decodeString)) return decodeString;
 
-            decodeString = Regex.Replace(decodeString, "&amp;", "&", RegexOptions.IgnoreCase);
             decodeString = Regex.Replace(decodeString, "&lt;", "<", RegexOptions.IgnoreCase);
             decodeString = Regex.Replace(decodeString, "&gt;", ">", RegexOptions.IgnoreCase);
             decodeString = Regex.Replace(decodeString, "&quot;", "\"", RegexOptions.IgnoreCase);
@@ -52,6 +51,7 @@ namespace DataManager {
             decodeString = Regex.Replace(decodeString, "&reg;", "®", RegexOptions.IgnoreCase);
             decodeString = Regex.Replace(decodeString, "&copy;", "©", RegexOptions.IgnoreCase);
             decodeString = Regex.Replace(decodeString, "&trade;", "™", RegexOptions.IgnoreCase);
+            decodeString = Regex.Replace(decodeString, "&amp;", "&", RegexOptions.IgnoreCase);
             return decodeString;
         }
 
@@ -303,8 +303,8 @@ namespace DataManager {
                 switch (question.Question.QuestionType) {
                     case QuestionType.Checkbox:
                     case QuestionType.Radiobox:
-                        // IF INPUT TYPE = RADIO or CHECKBOX SCAN FOR "CHECKED" ATTRIBUTE
-                        Match m = Regex.Match(subString, "CHECKED", RegexOptions.IgnoreCase);
+                        // IF INPUT TYPE = RADIO or CHECKBOX SCAN ITS TAG FOR "CHECKED" ATTRIBUTE
+                        Match m = Regex.Match(inputs[i].ToString(), "CHECKED", RegexOptions.IgnoreCase);
                         if (m.Success) {
                             o = new Answer();
                             o.AnswerOptionCode = o1.Code;
@@ -409,7 +409,7 @@ namespace DataManager {
 
             // With exactly one pair, that pair is replaced in place.
             if (matches.Count == 1) {
-                orgHtmlString = Regex.Replace(orgHtmlString, pattern, newHtmlSnippet, RegexOptions.IgnoreCase);
+                orgHtmlString = Regex.Replace(orgHtmlString, pattern, newHtmlSnippet.Replace("$", "$$"), RegexOptions.IgnoreCase);
             }
             else {
                 Regex x = new Regex(pattern, RegexOptions.RightToLeft | RegexOptions.IgnoreCase);
@@ -418,7 +418,7 @@ namespace DataManager {
                 // replace below then swaps that first pair for the new snippet. With no pairs the
                 // string is returned unchanged.
                 orgHtmlString = x.Replace(orgHtmlString, "", (count - 1));
-                orgHtmlString = Regex.Replace(orgHtmlString, pattern, newHtmlSnippet, RegexOptions.IgnoreCase);
+                orgHtmlString = Regex.Replace(orgHtmlString, pattern, newHtmlSnippet.Replace("$", "$$"), RegexOptions.IgnoreCase);
             }
             return orgHtmlString;
         }

@@ -59,7 +59,7 @@ namespace TorroTix
         /// <param name="stopDate"></param>
         public void LoadRequests(DateTime startDate, DateTime stopDate)
         {
-            DataRow[] rows = this.dataAudit.Tables["Request"].Select("CreatedDateTime>=#" + startDate.Date + "# And CreatedDateTime<#" + stopDate.AddDays(1).Date + "#");
+            DataRow[] rows = this.dataAudit.Tables["Request"].Select("CreatedDateTime>=#" + startDate.Date.ToString(System.Globalization.CultureInfo.InvariantCulture) + "# And CreatedDateTime<#" + stopDate.AddDays(1).Date.ToString(System.Globalization.CultureInfo.InvariantCulture) + "#");
             List<Request> listAntiSpam = new List<Request>();
             foreach (DataRow row in rows)
             {
@@ -122,6 +122,7 @@ namespace TorroTix
             AuditReportForm chartView = new AuditReportForm();
             chartView.BuildAuditReport(mailClient.Subject , mailClient.Code);
             chartView.ShowDialog();
+            chartView.Dispose();
         }
 
         private void FormAnalyzeAuditReply_Load(object sender, EventArgs e)

@@ -263,7 +263,7 @@ namespace TorroTix
         {
             if (e.Button == MouseButtons.Right)
             {
-                Rectangle bounds = treeViewQuestion.RectangleToScreen(treeViewQuestion.Bounds);
+                Rectangle bounds = treeViewQuestion.RectangleToScreen(treeViewQuestion.ClientRectangle);
                 this.contextMenuStripQuestion.Show(bounds.X + e.X, bounds.Y + e.Y);
             }
         }

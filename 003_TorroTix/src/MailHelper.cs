@@ -82,7 +82,7 @@ namespace TorroTix
                 string input2_1 = System.Text.RegularExpressions.Regex.Replace(input1, "^src=[\"\']", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 string input2_2 = System.Text.RegularExpressions.Regex.Replace(input2_1, "[\"\']$", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 string imageType = GetImageType(input2_2);
-                System.IO.FileStream stream = System.IO.File.Open(input2_2, System.IO.FileMode.Open);
+                System.IO.FileStream stream = System.IO.File.Open(input2_2, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
                 System.IO.BinaryReader reader = new System.IO.BinaryReader((System.IO.Stream) stream);
                 try
                 {

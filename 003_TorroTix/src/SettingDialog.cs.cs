@@ -89,6 +89,7 @@ namespace TorroTix
                 {
                     this.textBoxDataBaseFileName.Text = obj.ToString();
                 }
+                root.Close();
             }
         }
 
@@ -100,6 +101,7 @@ namespace TorroTix
             {
                 RegistryKey key = Registry.CurrentUser.CreateSubKey("TorroTix");
                 key.SetValue("DataBaseFileName", file.FileName);
+                key.Close();
                 this.textBoxDataBaseFileName.Text = file.FileName;
             }
         }
