@@ -36,7 +36,7 @@ namespace Tests
                 window.Close();
             }
             Registry.CurrentUser.CreateSubKey("TorroTix").DeleteValue("DataBaseFileName", false);
-            AddIn.sql_account.CloseConnection();
+            AddIn.dataAccess.CloseConnection();
             File.Delete(FileName);
         }
     }

@@ -22,8 +22,7 @@ namespace Tests
             using (var outlook = new AddInFixture())
             {
                 Assert.True(System.IO.File.Exists(outlook.FileName));
-                Assert.Equal(new[] { "Request", "Question", "AnswerOption", "Answer" }, outlook.AddIn.l554.Tables.Cast<System.Data.DataTable>().Select(t => t.TableName));
-                Assert.Same(outlook.AddIn.l554, outlook.AddIn.responseList);
+                Assert.Equal(new[] { "Request", "Question", "AnswerOption", "Answer" }, outlook.AddIn.auditDataSet.Tables.Cast<System.Data.DataTable>().Select(t => t.TableName));
                 Assert.False(string.IsNullOrEmpty(outlook.AddIn.sql_username));
                 Assert.Equal(new[] { "Request", "Reply", "Collect", "Analyze", "Setting" }, outlook.Outlook.ActiveExplorer().CommandBars.Single().Controls.Select(c => c.Caption));
             }
@@ -42,12 +41,12 @@ namespace Tests
         {
             using (var outlook = new AddInFixture())
             {
-                var requests = new RequestRepository(outlook.AddIn.sql_account);
-                requests.SaveRequest(outlook.AddIn.l554, new Request { Subject = "Today", CreatedDateTime = DateTime.Now });
-                requests.SaveRequest(outlook.AddIn.l554, new Request { Subject = "Last month", CreatedDateTime = DateTime.Now.AddMonths(-1) });
-                requests.SaveRequest(outlook.AddIn.l554, new Request { Subject = "Last year", CreatedDateTime = DateTime.Now.AddYears(-1) });
+                var requests = new RequestRepository(outlook.AddIn.dataAccess);
+                requests.SaveRequest(outlook.AddIn.auditDataSet, new Request { Subject = "Today", CreatedDateTime = DateTime.Now });
+                requests.SaveRequest(outlook.AddIn.auditDataSet, new Request { Subject = "Last month", CreatedDateTime = DateTime.Now.AddMonths(-1) });
+                requests.SaveRequest(outlook.AddIn.auditDataSet, new Request { Subject = "Last year", CreatedDateTime = DateTime.Now.AddYears(-1) });
 
-                using (var form = new AnalyzeAuditReplyForm(outlook.AddIn.l554))
+                using (var form = new AnalyzeAuditReplyForm(outlook.AddIn.auditDataSet))
                 {
                     var combo = Field<ComboBox>(form, "comboBoxRequest");
                     Assert.Equal(new[] { "Last month", "Today" }, combo.Items.Cast<Request>().Select(r => r.Subject).OrderBy(s => s));
@@ -75,14 +74,14 @@ namespace Tests
         {
             using (var outlook = new AddInFixture())
             {
-                var data = outlook.AddIn.l554;
-                var importer = new MailImporter(outlook.AddIn.sql_account);
+                var data = outlook.AddIn.auditDataSet;
+                var importer = new MailImporter(outlook.AddIn.dataAccess);
                 importer.ImportMail(data, new Microsoft.Office.Interop.Outlook.MailItem { Subject = "Lunch" }, Forms.Request(true, false, ""), "Ann", DateTime.Now);
-                importer.ImportFromMailItem(outlook.AddIn.sql_account, data, new Microsoft.Office.Interop.Outlook.MailItem { SenderName = "Bob", ReceivedTime = DateTime.Now, HTMLBody = Forms.Request(true, false, "hi") });
-                importer.ImportFromMailItem(outlook.AddIn.sql_account, data, new Microsoft.Office.Interop.Outlook.MailItem { SenderName = "Eve", ReceivedTime = DateTime.Now, HTMLBody = Forms.Request(false, false, "ho") });
-                importer.ClearAnswers(outlook.AddIn.sql_account, data, QuestionHtml.ParseQuestions(Forms.Request(false, false, "")).Take(1).ToList(), "Eve");
+                importer.ImportFromMailItem(outlook.AddIn.dataAccess, data, new Microsoft.Office.Interop.Outlook.MailItem { SenderName = "Bob", ReceivedTime = DateTime.Now, HTMLBody = Forms.Request(true, false, "hi") });
+                importer.ImportFromMailItem(outlook.AddIn.dataAccess, data, new Microsoft.Office.Interop.Outlook.MailItem { SenderName = "Eve", ReceivedTime = DateTime.Now, HTMLBody = Forms.Request(false, false, "ho") });
+                importer.ClearAnswers(outlook.AddIn.dataAccess, data, QuestionHtml.ParseQuestions(Forms.Request(false, false, "")).Take(1).ToList(), "Eve");
                 importer.ImportMail(data, new Microsoft.Office.Interop.Outlook.MailItem { Subject = "Other" }, Forms.Pair("other", "Other?", Forms.Option("radio", "o", "O", false)), "Ann", DateTime.Now);
-                string code = new RequestRepository(outlook.AddIn.sql_account).FindRequests(data, "Subject", "Lunch").Single().Code;
+                string code = new RequestRepository(outlook.AddIn.dataAccess).FindRequests(data, "Subject", "Lunch").Single().Code;
 
                 using (var form = new AuditReportForm())
                 {
@@ -100,7 +99,7 @@ namespace Tests
         {
             using (var outlook = new AddInFixture())
             {
-                var windows = new Form[] { new AuditSettingForm(), new BuyForm(), new AnalyzeAuditReplyForm(outlook.AddIn.l554), new QuestionTreeForm(), new AuditReportForm() };
+                var windows = new Form[] { new AuditSettingForm(), new BuyForm(), new AnalyzeAuditReplyForm(outlook.AddIn.auditDataSet), new QuestionTreeForm(), new AuditReportForm() };
                 var expected = new[] { "Browse...", "OK", "Report", null, null };
                 for (int i = 0; i < windows.Length; i++)
                 {

@@ -21,7 +21,7 @@ namespace TorroTix
 
     public void BuildAuditReport(System.String reportName, System.String requestCode)
     {
-      Globals.ThisAddIn.l5533();
+      Globals.ThisAddIn.ReloadData();
 
       // Removes the designer-added source of the same name, so only the rows built below feed the
       // report.
@@ -43,13 +43,13 @@ namespace TorroTix
       this.reportViewerAudit.LocalReport.SetParameters(answeredDateTimeTitleParameter);
 
       // Deleted rows are dropped first, because reading fields of a deleted DataRow throws.
-      var activeAnswers = Globals.ThisAddIn.l554.Tables["Answer"].AsEnumerable().Where(a => a.RowState != DataRowState.Deleted);
+      var activeAnswers = Globals.ThisAddIn.auditDataSet.Tables["Answer"].AsEnumerable().Where(a => a.RowState != DataRowState.Deleted);
 
       // Left outer join on answers, so an option with no active answer still gets a row with null
       // answer fields. A question with no options yields no rows. An option with two active
       // answers yields two rows. Rows are sorted by question Id, then option Id.
-      var reportRows = from q in Globals.ThisAddIn.l554.Tables["Question"].AsEnumerable().Where(q => q["RequestCode"].ToString() == requestCode)
-                 join ao in Globals.ThisAddIn.l554.Tables["AnswerOption"].AsEnumerable() on q["Code"] equals ao["QuestionCode"]
+      var reportRows = from q in Globals.ThisAddIn.auditDataSet.Tables["Question"].AsEnumerable().Where(q => q["RequestCode"].ToString() == requestCode)
+                 join ao in Globals.ThisAddIn.auditDataSet.Tables["AnswerOption"].AsEnumerable() on q["Code"] equals ao["QuestionCode"]
                  join Aa in activeAnswers on ao["Code"] equals Aa["AnswerOptionCode"] into ass
                  from a in ass.DefaultIfEmpty()
                  orderby q["Id"], ao["Id"]

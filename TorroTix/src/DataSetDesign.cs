@@ -50,7 +50,7 @@ namespace TorroTix.DataSetDesignTableAdapters
             {
                 dataTable.Clear();
             }
-            OleDbConnection connection = new OleDbConnection(Globals.ThisAddIn.sql_account.ConnectionString);
+            OleDbConnection connection = new OleDbConnection(Globals.ThisAddIn.dataAccess.ConnectionString);
             connection.Open();
             try
             {

@@ -427,15 +427,15 @@ namespace TorroTix
             }
             var currentUsername = Globals.ThisAddIn.Application.Session.CurrentUser.Name;
             var currentTime = DateTime.Now;
-            MailImporter word = new MailImporter(Globals.ThisAddIn.sql_account);
+            MailImporter word = new MailImporter(Globals.ThisAddIn.dataAccess);
             switch (Globals.ThisAddIn.auditType)
             {
                 case AuditType.RequestAudit:
-                    word.ImportMail(Globals.ThisAddIn.responseList, currentMail, editorHtmlMessage.myBodyString, currentUsername,
+                    word.ImportMail(Globals.ThisAddIn.auditDataSet, currentMail, editorHtmlMessage.myBodyString, currentUsername,
                         currentTime);
                     break;
                 case AuditType.AnalyzeAudit:
-                    word.ImportFromMailItem(Globals.ThisAddIn.sql_account, Globals.ThisAddIn.responseList,
+                    word.ImportFromMailItem(Globals.ThisAddIn.dataAccess, Globals.ThisAddIn.auditDataSet,
                                             (MailItem)Globals.ThisAddIn.myCurrentItem);
                     break;
                 // A reply audit forwards the mail but uploads no record.

@@ -15,8 +15,8 @@ namespace TorroTix
     public partial class ThisAddIn
     {
         internal Microsoft.Office.Interop.Outlook.Application Application;
-        internal OleDbDataAccess sql_account;
-        internal DataSet l554 = new DataSet();
+        internal OleDbDataAccess dataAccess;
+        internal DataSet auditDataSet = new DataSet();
         internal string sql_username;
         internal string sql_password;
         internal AuditType auditType = AuditType.Normal;
@@ -29,25 +29,17 @@ namespace TorroTix
             Globals.ThisAddIn = this;
         }
 
-        /// <summary>
-        /// The DataSet that the recorded requests and replies go into: the same one as l554.
-        /// </summary>
-        internal DataSet responseList
-        {
-            get { return l554; }
-        }
-
         public void ThisAddIn_Startup(object sender, EventArgs e)
         {
             RegistryKey root = Registry.CurrentUser.CreateSubKey("TorroTix");
-            this.sql_account = new OleDbDataAccess();
+            this.dataAccess = new OleDbDataAccess();
             object fileName = root.GetValue("DataBaseFileName");
             if (fileName != null)
             {
-                this.sql_account.ConnectionString = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + fileName + ";Persist Security Info=False;";
+                this.dataAccess.ConnectionString = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + fileName + ";Persist Security Info=False;";
             }
-            this.sql_account.OpenConnection();
-            this.l5533();
+            this.dataAccess.OpenConnection();
+            this.ReloadData();
             this.sql_username = LicenseKeyHelper.ScrambleToBase64(MachineFingerprint.ComputeFingerprint());
             this.sql_password = root.GetValue("LicenseKey") as string;
             this.AddToolbar();
@@ -56,12 +48,12 @@ namespace TorroTix
         /// <summary>
         /// Reloads the four tables from the database.
         /// </summary>
-        internal void l5533()
+        internal void ReloadData()
         {
-            this.l554.Clear();
+            this.auditDataSet.Clear();
             foreach (string table in new[] { "Request", "Question", "AnswerOption", "Answer" })
             {
-                this.sql_account.FillDataSet(this.l554, table);
+                this.dataAccess.FillDataSet(this.auditDataSet, table);
             }
         }
 
@@ -127,7 +119,7 @@ namespace TorroTix
 
         private void buttonAnalyze_Click(CommandBarButton ctrl, ref bool cancelDefault)
         {
-            new AnalyzeAuditReplyForm(this.l554).Show();
+            new AnalyzeAuditReplyForm(this.auditDataSet).Show();
         }
 
         private void buttonSetting_Click(CommandBarButton ctrl, ref bool cancelDefault)
