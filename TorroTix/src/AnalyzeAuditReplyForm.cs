@@ -42,7 +42,7 @@ namespace TorroTix
         }
 
         /// <summary>
-        /// Initailize the data of audit dataset.
+        /// Initialize the data of audit dataset.
         /// </summary>
         /// <param name="dataSet"></param>
         public void LoadData(DataSet dataSet)
@@ -53,14 +53,14 @@ namespace TorroTix
         }
 
         /// <summary>
-        /// Initail the combobox request list.
+        /// Initialize the combobox request list.
         /// </summary>
         /// <param name="startDate"></param>
         /// <param name="stopDate"></param>
         public void LoadRequests(DateTime startDate, DateTime stopDate)
         {
             DataRow[] rows = this.dataAudit.Tables["Request"].Select("CreatedDateTime>=#" + startDate.Date.ToString(System.Globalization.CultureInfo.InvariantCulture) + "# And CreatedDateTime<#" + stopDate.AddDays(1).Date.ToString(System.Globalization.CultureInfo.InvariantCulture) + "#");
-            List<Request> listAntiSpam = new List<Request>();
+            List<Request> requests = new List<Request>();
             foreach (DataRow row in rows)
             {
                 Request item = new Request()
@@ -73,28 +73,28 @@ namespace TorroTix
                     CC = row["CC"].ToString(),
                     BCC = row["BCC"].ToString(),
                 };
-                listAntiSpam.Add(item);
+                requests.Add(item);
             }
 
-            this.comboBoxRequest.DataSource = listAntiSpam;
+            this.comboBoxRequest.DataSource = requests;
             this.comboBoxRequest.DisplayMember = "Subject";
             this.comboBoxRequest.ValueMember = "Code";
         }
 
         /// <summary>
-        /// Initail the review document view.
+        /// Initialize the review document view.
         /// </summary>
         public void ShowSelectedRequest()
         {
-            Request client = this.comboBoxRequest.SelectedItem as Request;
-            if (client == null)
+            Request request = this.comboBoxRequest.SelectedItem as Request;
+            if (request == null)
             {
                 return;
             }
-            this.editorAuditResult.DocumentContent = "<html><body>" + client.Content + "</body></html>";
+            this.editorAuditResult.DocumentContent = "<html><body>" + request.Content + "</body></html>";
         }
 
-        private void comboBoxSurvey_SelectedIndexChanged(object sender, EventArgs e)
+        private void comboBoxRequest_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (this.comboBoxRequest.SelectedIndex >= 0)
             {
@@ -114,21 +114,21 @@ namespace TorroTix
 
         private void buttonReport_Click(object sender, EventArgs e)
         {
-            Request mailClient = this.comboBoxRequest.SelectedItem as Request;
-            if (mailClient == null)
+            Request request = this.comboBoxRequest.SelectedItem as Request;
+            if (request == null)
             {
                 return;
             }
-            AuditReportForm chartView = new AuditReportForm();
-            chartView.BuildAuditReport(mailClient.Subject , mailClient.Code);
-            chartView.ShowDialog();
-            chartView.Dispose();
+            AuditReportForm reportForm = new AuditReportForm();
+            reportForm.BuildAuditReport(request.Subject , request.Code);
+            reportForm.ShowDialog();
+            reportForm.Dispose();
         }
 
         private void FormAnalyzeAuditReply_Load(object sender, EventArgs e)
         {
             //Add event.
-            editorAuditResult.DocumentCompleted += AuditProvidersEditor_DocumentCompleted;
+            editorAuditResult.DocumentCompleted += editorAuditResult_DocumentCompleted;
             //Add tool tips.
             ToolTip tool = new ToolTip();
             tool.SetToolTip(this.labelRequest, TorroTix.Properties.Resources.Request);
@@ -139,7 +139,7 @@ namespace TorroTix
             tool.SetToolTip(this.buttonReport, TorroTix.Properties.Resources.Report);
         }
 
-        private void AuditProvidersEditor_DocumentCompleted(object sender, EventArgs e)
+        private void editorAuditResult_DocumentCompleted(object sender, EventArgs e)
         {
             if (first)
             {
@@ -224,7 +224,7 @@ namespace TorroTix
             resources.ApplyResources(this.comboBoxRequest, "comboBoxRequest");
             this.comboBoxRequest.FormattingEnabled = true;
             this.comboBoxRequest.Name = "comboBoxRequest";
-            this.comboBoxRequest.SelectedIndexChanged += new EventHandler(this.comboBoxSurvey_SelectedIndexChanged);
+            this.comboBoxRequest.SelectedIndexChanged += new EventHandler(this.comboBoxRequest_SelectedIndexChanged);
             // 
             // editorAuditResult
             // 

@@ -19,7 +19,7 @@ namespace TorroTix
       QueryQuestionOptionAnswerTableAdapter.Fill(this.DataSetDesign.QueryQuestionOptionAnswer);
     }
 
-    public void BuildAuditReport(System.String reportName, System.String requestCode)
+    public void BuildAuditReport(string reportName, string requestCode)
     {
       Globals.ThisAddIn.ReloadData();
 
@@ -50,8 +50,8 @@ namespace TorroTix
       // answers yields two rows. Rows are sorted by question Id, then option Id.
       var reportRows = from q in Globals.ThisAddIn.auditDataSet.Tables["Question"].AsEnumerable().Where(q => q["RequestCode"].ToString() == requestCode)
                  join ao in Globals.ThisAddIn.auditDataSet.Tables["AnswerOption"].AsEnumerable() on q["Code"] equals ao["QuestionCode"]
-                 join Aa in activeAnswers on ao["Code"] equals Aa["AnswerOptionCode"] into ass
-                 from a in ass.DefaultIfEmpty()
+                 join answer in activeAnswers on ao["Code"] equals answer["AnswerOptionCode"] into optionAnswers
+                 from a in optionAnswers.DefaultIfEmpty()
                  orderby q["Id"], ao["Id"]
                  select new
                  {

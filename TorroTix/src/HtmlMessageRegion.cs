@@ -76,7 +76,7 @@ namespace TorroTix
             resources.ApplyResources(this.buttonSendHtmlMail, "buttonSendHtmlMail");
             this.buttonSendHtmlMail.Name = "buttonSendHtmlMail";
             this.buttonSendHtmlMail.UseVisualStyleBackColor = true;
-            this.buttonSendHtmlMail.Click += new System.EventHandler(this.buttonValidaQuestion_Click);
+            this.buttonSendHtmlMail.Click += new System.EventHandler(this.buttonSendHtmlMail_Click);
             // 
             // comboBoxAnswerAnswerOptionCount
             // 
@@ -411,7 +411,7 @@ namespace TorroTix
         /// saves the item, forwards it with the editor's HTML, records the audit by type, and
         /// closes the item.
         /// </summary>
-        private void buttonValidaQuestion_Click(object sender, System.EventArgs e)
+        private void buttonSendHtmlMail_Click(object sender, System.EventArgs e)
         {
             if (!LicenseKeyHelper.IsValidKey(Globals.ThisAddIn.sql_username, Globals.ThisAddIn.sql_password))
             {
@@ -427,15 +427,15 @@ namespace TorroTix
             }
             var currentUsername = Globals.ThisAddIn.Application.Session.CurrentUser.Name;
             var currentTime = DateTime.Now;
-            MailImporter word = new MailImporter(Globals.ThisAddIn.dataAccess);
+            MailImporter importer = new MailImporter(Globals.ThisAddIn.dataAccess);
             switch (Globals.ThisAddIn.auditType)
             {
                 case AuditType.RequestAudit:
-                    word.ImportMail(Globals.ThisAddIn.auditDataSet, currentMail, editorHtmlMessage.myBodyString, currentUsername,
+                    importer.ImportMail(Globals.ThisAddIn.auditDataSet, currentMail, editorHtmlMessage.myBodyString, currentUsername,
                         currentTime);
                     break;
                 case AuditType.AnalyzeAudit:
-                    word.ImportFromMailItem(Globals.ThisAddIn.dataAccess, Globals.ThisAddIn.auditDataSet,
+                    importer.ImportFromMailItem(Globals.ThisAddIn.dataAccess, Globals.ThisAddIn.auditDataSet,
                                             (MailItem)Globals.ThisAddIn.myCurrentItem);
                     break;
                 // A reply audit forwards the mail but uploads no record.
@@ -513,8 +513,8 @@ namespace TorroTix
                 Globals.ThisAddIn.PopupLogonWindow();
                 return;
             }
-            QuestionTreeForm vq = new QuestionTreeForm();
-            vq.ShowQuestions(editorHtmlMessage.myHtmlDocument);
+            QuestionTreeForm questionTree = new QuestionTreeForm();
+            questionTree.ShowQuestions(editorHtmlMessage.myHtmlDocument);
         }
 
         /// <summary>

@@ -143,12 +143,12 @@ namespace TorroTix
         private void LoadQuestion(string content)
         {
             //1. Load question.
-            List<QuestionBundle> list = QuestionHtml.ParseQuestions(SourceDocument.Body.InnerHtml);
+            List<QuestionBundle> questions = QuestionHtml.ParseQuestions(SourceDocument.Body.InnerHtml);
             //2. Add to question tree.
             TreeNode nodeCurrent = null;
             string strName = null;
             int imageIndex = 0;
-            foreach (QuestionBundle q in list)
+            foreach (QuestionBundle q in questions)
             {
                 QuestionType qt = q.Question.QuestionType;
                 switch (qt)
@@ -167,9 +167,9 @@ namespace TorroTix
                         break;
                 }
                 nodeCurrent = AddNode(null, strName, QuestionHtml.UnescapeHtml(q.Question.Content), imageIndex);
-                foreach (AnswerOption s in q.AnswerOptions)
+                foreach (AnswerOption option in q.AnswerOptions)
                 {
-                    this.AddNode(nodeCurrent, QuestionHtml.UnescapeHtml(s.Content));
+                    this.AddNode(nodeCurrent, QuestionHtml.UnescapeHtml(option.Content));
                 }
             }
         }
