@@ -18,7 +18,7 @@ namespace Microsoft.Office.Interop.Outlook
 
     public enum OlFormRegionSize { olFormRegionTypeSeparate = 0, olFormRegionTypeAdjoining = 1 }
 
-    public partial class _Application
+    public partial class Application
     {
         private NameSpace session = new NameSpace();
 
@@ -38,12 +38,8 @@ namespace Microsoft.Office.Interop.Outlook
             {
                 return new ContactItem();
             }
-            return new MailItem { Application = (Application)this, MessageClass = "IPM.Note" };
+            return new MailItem { Application = this, MessageClass = "IPM.Note" };
         }
-    }
-
-    public class Application : _Application
-    {
     }
 
     public class Recipient
@@ -51,7 +47,7 @@ namespace Microsoft.Office.Interop.Outlook
         public string Name { get; set; }
     }
 
-    public class _NameSpace
+    public class NameSpace
     {
         public Recipient CurrentUser { get; set; } = new Recipient { Name = Environment.UserName };
         internal Dictionary<OlDefaultFolders, MAPIFolder> Folders = new Dictionary<OlDefaultFolders, MAPIFolder>
@@ -67,16 +63,12 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
-    public class NameSpace : _NameSpace
-    {
-    }
-
     public class MAPIFolder
     {
         public Items Items { get; } = new Items();
     }
 
-    public class _Items : List<object>
+    public class Items : List<object>
     {
         /// <summary>
         /// Answers filters of the form [Property]='value', with '' for a quote in the value.
@@ -89,18 +81,10 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
-    public class Items : _Items
-    {
-    }
-
-    public class _ContactItem
+    public class ContactItem
     {
         public string Email1DisplayName { get; set; }
         public string Email1Address { get; set; }
-    }
-
-    public class ContactItem : _ContactItem
-    {
     }
 
     public class _MailItem

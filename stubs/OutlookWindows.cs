@@ -11,7 +11,7 @@ using Microsoft.Office.Tools.Outlook;
 
 namespace Microsoft.Office.Interop.Outlook
 {
-    public partial class _Application
+    public partial class Application
     {
         private Explorer explorer;
 
