@@ -20,11 +20,8 @@ namespace AuditCore
 
 		public static DateTime SetDateTimeIfChanged(DateTime? oldValue, DateTime newValue, ref bool changed)
 		{
-			var oldDate = oldValue;
-			var newDate = newValue;
-
 			// A null old date counts as a change.
-			if (!oldDate.HasValue || oldDate.GetValueOrDefault() != newDate)
+			if (!oldValue.HasValue || oldValue.GetValueOrDefault() != newValue)
 			{
 				changed = true;
 			}

@@ -72,8 +72,8 @@ namespace DataManager {
         /// </param>
         public static void PasteHtml(HtmlDocument doc, string html) {
             mshtml.IHTMLDocument2 htmlDocument = (mshtml.IHTMLDocument2)doc.DomDocument;
-            mshtml.IHTMLTxtRange list = (mshtml.IHTMLTxtRange)htmlDocument.selection.createRange();
-            list.pasteHTML(html);
+            mshtml.IHTMLTxtRange range = (mshtml.IHTMLTxtRange)htmlDocument.selection.createRange();
+            range.pasteHTML(html);
         }
 
         /// <summary>
@@ -269,7 +269,7 @@ namespace DataManager {
             question.Question.Content = questionText;
             question.Question.Code = findTagInHTML(match.ToString(), "id");
 
-            // FIND THthe questionType -> input type = "radio" or "checkbox"...
+            // FIND THE questionType -> input type = "radio" or "checkbox"...
             MatchCollection inputs = Regex.Matches(questionString, @"<(input|textarea)[\s\S]*?qoa=[\s\S]*?QOA_AnswerOption[\s\S]*?>", RegexOptions.IgnoreCase);
             question.AnswerOptions = new List<AnswerOption>();
             if (inputs.Count > 0) {
@@ -290,15 +290,15 @@ namespace DataManager {
 
 
             // FIND THE OPTION ANSWERS FOR THE QUESTION...
-            List<Answer> options = new List<Answer>();
-            Answer o = null;
+            List<Answer> answers = new List<Answer>();
+            Answer answer = null;
             for ( int i = 0; i < inputs.Count; i++ ) {
                 // Each option's span runs from its own tag to the start of the next option tag, or
                 // to the end of the string. This is so the text between the tags belongs to that
                 // option.
                 string subString = getOptionSubString(questionString, inputs, i);
-                AnswerOption o1 = ParseAnswer(subString);
-                o1.QuestionCode = question.Question.Code;
+                AnswerOption option = ParseAnswer(subString);
+                option.QuestionCode = question.Question.Code;
 
                 switch (question.Question.QuestionType) {
                     case QuestionType.Checkbox:
@@ -306,25 +306,25 @@ namespace DataManager {
                         // IF INPUT TYPE = RADIO or CHECKBOX SCAN ITS TAG FOR "CHECKED" ATTRIBUTE
                         Match m = Regex.Match(inputs[i].ToString(), "CHECKED", RegexOptions.IgnoreCase);
                         if (m.Success) {
-                            o = new Answer();
-                            o.AnswerOptionCode = o1.Code;
-                            options.Add(o);
+                            answer = new Answer();
+                            answer.AnswerOptionCode = option.Code;
+                            answers.Add(answer);
                         }
                         break;
                     default:
-                        o = new Answer();
-                        o.AnswerOptionCode = o1.Code;
+                        answer = new Answer();
+                        answer.AnswerOptionCode = option.Code;
                         // For text questions, every option produces an Answer, even when it is
                         // empty.
-                        o.Content = UnescapeHtml(removeHTMLTag(subString));
+                        answer.Content = UnescapeHtml(removeHTMLTag(subString));
                         // IF INPUT TYPE IS A TEXTFIELD THEN ADD THE TEXT inside the input TAG as an option response.
-                        options.Add(o);
+                        answers.Add(answer);
                         break;
                 }
 
-                question.AnswerOptions.Add(o1);
+                question.AnswerOptions.Add(option);
             }
-            question.Answers = options;
+            question.Answers = answers;
 
             return question;
         }
@@ -412,12 +412,12 @@ namespace DataManager {
                 orgHtmlString = Regex.Replace(orgHtmlString, pattern, newHtmlSnippet.Replace("$", "$$"), RegexOptions.IgnoreCase);
             }
             else {
-                Regex x = new Regex(pattern, RegexOptions.RightToLeft | RegexOptions.IgnoreCase);
+                Regex regex = new Regex(pattern, RegexOptions.RightToLeft | RegexOptions.IgnoreCase);
                 int count = matches.Count;
                 // Scanning from the right, this removes every pair except the first one. The
                 // replace below then swaps that first pair for the new snippet. With no pairs the
                 // string is returned unchanged.
-                orgHtmlString = x.Replace(orgHtmlString, "", (count - 1));
+                orgHtmlString = regex.Replace(orgHtmlString, "", (count - 1));
                 orgHtmlString = Regex.Replace(orgHtmlString, pattern, newHtmlSnippet.Replace("$", "$$"), RegexOptions.IgnoreCase);
             }
             return orgHtmlString;
