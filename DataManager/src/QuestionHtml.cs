@@ -406,10 +406,12 @@ namespace DataManager {
             string pattern = @"<QuestionPair[\s\S]*?>[\s\S]*?</QuestionPair>";
 
             MatchCollection matches = Regex.Matches(orgHtmlString, pattern, RegexOptions.IgnoreCase);
+            // "$" is doubled so the snippet is inserted as written.
+            string replacement = newHtmlSnippet.Replace("$", "$$");
 
             // With exactly one pair, that pair is replaced in place.
             if (matches.Count == 1) {
-                orgHtmlString = Regex.Replace(orgHtmlString, pattern, newHtmlSnippet.Replace("$", "$$"), RegexOptions.IgnoreCase);
+                orgHtmlString = Regex.Replace(orgHtmlString, pattern, replacement, RegexOptions.IgnoreCase);
             }
             else {
                 Regex regex = new Regex(pattern, RegexOptions.RightToLeft | RegexOptions.IgnoreCase);
@@ -418,7 +420,7 @@ namespace DataManager {
                 // replace below then swaps that first pair for the new snippet. With no pairs the
                 // string is returned unchanged.
                 orgHtmlString = regex.Replace(orgHtmlString, "", (count - 1));
-                orgHtmlString = Regex.Replace(orgHtmlString, pattern, newHtmlSnippet.Replace("$", "$$"), RegexOptions.IgnoreCase);
+                orgHtmlString = Regex.Replace(orgHtmlString, pattern, replacement, RegexOptions.IgnoreCase);
             }
             return orgHtmlString;
         }
